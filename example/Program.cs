@@ -151,6 +151,6 @@ public sealed class Host
             }
         }
         foreach (AudioSource source in Active<AudioSource>().Where(s => s.isPlaying))
-            output.WriteLine("sound " + source.clip.name);
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "sound {0} volume {1:0.00}", source.clip.name, source.volume));
     }
 }

@@ -345,8 +345,8 @@ public static class Scene
         laneObjects.speedMult = 1;
         laneObjects.speedStart = 0.8f;
         laneObjects.speedEnd = 1.6f;
-        laneObjects.alienBulletSpeedStart = 2;
-        laneObjects.alienBulletSpeedEnd = 3;
+        laneObjects.alienBulletSpeedStart = 1;
+        laneObjects.alienBulletSpeedEnd = 1.5f;
         laneObjects.empStart = 0;
         laneObjects.empEnd = 0.25f;
         laneObjects.overlapMult = 1;

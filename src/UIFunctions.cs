@@ -94,10 +94,10 @@ public class UIFunctions : MonoBehaviour
         Planet.transform.position = PlanetTempPosition;
         plan = Planet.transform.GetChild(0).GetComponent<GeneratePlanet>();
         DifficultyInit();
-        MarketUI.SetActive(false);
-        // Toggling the market off and back on within Start runs its OnDisable and OnEnable once
-        // before the first frame.
         MarketUI.SetActive(true);
+        // Toggling the market on and back off within Start runs its OnEnable and OnDisable once
+        // before the first frame, and leaves it hidden behind the main menu.
+        MarketUI.SetActive(false);
     }
 
     public void PlayMM()
