@@ -249,6 +249,9 @@ public static class Scene
         GameObject mega = Ship("mega", prefabs, 4, 1f);
         mega.transform.localScale = new Vector3(2, 1, 1);
         GameObject coin = Pickup("coin", prefabs, 0.6f), pew = Pickup("pew", prefabs, 0.3f);
+        // Enemy shots are placed one unit behind the play plane (ObjectMoving adds Vector3.forward),
+        // so their collider reaches back to the cannonballs at z 0.
+        pew.GetComponent<SphereCollider>().radius = 3;
         GameObject beam = SpriteObject("beam", prefabs);
 
         // The lanes.

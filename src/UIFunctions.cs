@@ -152,6 +152,9 @@ public class UIFunctions : MonoBehaviour
         GameUI.SetActive(true);
         lanes.enabled = true;
         Time.timeScale = 1f;
+        startText.SetActive(true);
+        StartCoroutine(RunText(startText));
+        StartCoroutine(mainAudio.TaperOff());
     }
 
     public void Pause(bool audio)
@@ -427,6 +430,9 @@ public class UIFunctions : MonoBehaviour
         PlanetScaler.anchorBool = true;
         Planet.transform.position = PlanetUsualPosition;
         Planet.GetComponentInChildren<GeneratePlanet>().newPlanet = true;
+        EndGameUI.SetActive(false);
+        Destroy(holder);
+        lObj.NewAlienHolder();
         GameUI.SetActive(true);
         StartCoroutine(RunText(startText));
         lanes.enabled = true;

@@ -119,7 +119,7 @@ public class UIObject : MonoBehaviour
                 uiFcns.ContinueEG();
                 break;
             case Function.NewColonyEG:
-                uiFcns.NewColonyEG();
+                uiFcns.EndGameNewGame();
                 break;
             case Function.Unpause:
                 uiFcns.Unpause();

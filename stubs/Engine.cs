@@ -83,7 +83,7 @@ namespace UnityEngine
                 if (c is Behaviour b && !b.destroyed && b.gameObjectRaw.activeInHierarchy) Call(b, "OnApplicationFocus", hasFocus);
         }
 
-        static bool Runs(Behaviour b) => !b.destroyed && b.enabled && b.gameObjectRaw.activeInHierarchy;
+        static bool Runs(Behaviour b) => !b.destroyed && !b.gameObjectRaw.doomed && b.enabled && b.gameObjectRaw.activeInHierarchy;
 
         static bool Alive(Coroutine co)
         {

@@ -39,7 +39,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (!IsNull(obj)) Engine.destroyQueue.Add(obj);
+            if (IsNull(obj)) return;
+            Engine.destroyQueue.Add(obj);
+            if (obj is GameObject go) go.Doom();
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -71,6 +73,15 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformRaw;
         bool active = true;
+
+        /// <summary>Destroy was called: it goes at the end of the frame and gets no more Updates.</summary>
+        internal bool doomed;
+
+        internal void Doom()
+        {
+            doomed = true;
+            foreach (Transform child in transformRaw.children) child.gameObjectRaw.Doom();
+        }
 
         public int layer;
 
