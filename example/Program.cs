@@ -134,6 +134,8 @@ public sealed class Host
             output.WriteLine("text " + text.name + ": \"" + text.text.Replace("\n", "\\n") + "\"");
         foreach (Image image in Active<Image>().Where(i => i.color.a > 0))
             output.WriteLine("image " + image.name + (image.fillAmount < 1 ? string.Format(CultureInfo.InvariantCulture, " fill {0:0.00}", image.fillAmount) : ""));
+        foreach (SpriteRenderer sprite in Active<SpriteRenderer>().Where(r => r.GetComponent<RectTransform>() != null && r.color.a > 0))
+            output.WriteLine(string.Format("sprite {0} #{1:X2}{2:X2}{3:X2}", sprite.name, (int)Math.Round(sprite.color.r * 255), (int)Math.Round(sprite.color.g * 255), (int)Math.Round(sprite.color.b * 255)));
         foreach (UIObject button in Active<UIObject>())
         {
             Vector3 p = Camera.main.WorldToScreenPoint(button.transform.position);

@@ -59,6 +59,7 @@ public class RoundTests : Play
     public void J6_ShipsSpawnAtTheTopAndComeDown()
     {
         StartRound();
+        OnlySpawn("little");
         Lanes lanes = Find<Lanes>();
         GameObject ship = WaitFor(g => g.GetComponent<ObjectMoving>() != null, 15);
         Assert.Contains(lanes.arrLaneXPos, x => Mathf.Abs(x - ship.transform.position.x) < 1e-3f);
@@ -302,7 +303,7 @@ public class RoundTests : Play
             LaneObjectsScript spawner = Find<LaneObjectsScript>();
             Assert.Equal(difficulty / 3f, spawner.timer, 2);
             GameObject ship = WaitFor(g => g.GetComponent<ObjectMoving>() != null, 15);
-            Assert.Equal(Mathf.Lerp(spawner.speedStart, spawner.speedEnd, difficulty / 3f), ship.GetComponent<ObjectMoving>().speed, 1);
+            Assert.Equal(Mathf.Lerp(spawner.speedStart, spawner.speedEnd, spawner.timer), ship.GetComponent<ObjectMoving>().speed, 2);
         }
     }
 }
