@@ -136,6 +136,9 @@ public sealed class Host
             output.WriteLine("image " + image.name + (image.fillAmount < 1 ? string.Format(CultureInfo.InvariantCulture, " fill {0:0.00}", image.fillAmount) : ""));
         foreach (SpriteRenderer sprite in Active<SpriteRenderer>().Where(r => r.GetComponent<RectTransform>() != null && r.color.a > 0))
             output.WriteLine(string.Format("sprite {0} #{1:X2}{2:X2}{3:X2}", sprite.name, (int)Math.Round(sprite.color.r * 255), (int)Math.Round(sprite.color.g * 255), (int)Math.Round(sprite.color.b * 255)));
+        foreach (Behaviour control in Active<Behaviour>().Where(c => c is Button || c is Toggle || c is Slider))
+            output.WriteLine(control is Toggle t ? "toggle " + t.name + (t.isOn ? " on" : " off")
+                : control is Slider s ? "slider " + s.name + " " + s.value.ToString(CultureInfo.InvariantCulture) : "control " + control.name);
         foreach (UIObject button in Active<UIObject>())
         {
             Vector3 p = Camera.main.WorldToScreenPoint(button.transform.position);

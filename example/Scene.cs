@@ -428,7 +428,8 @@ public static class Scene
             toggle.onValueChanged.AddListener(_ => managePlanets.Toggle());
             managePlanets.activateToggles[p] = toggle.gameObject;
             managePlanets.activateButtons[p] = UiButton(planets[p].name, entry, managePlanets.Unlock).gameObject;
-            GameObject entryIcon = SpriteObject("Icon " + planets[p].name, entry);
+            GameObject entryIcon = Ui("Icon " + planets[p].name, entry.transform);
+            entryIcon.AddComponent<SpriteRenderer>();
             entryIcon.AddComponent<PlanetFromSO>().planet = planets[p];
         }
 
