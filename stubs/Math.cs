@@ -183,11 +183,10 @@ namespace UnityEngine
 
         static double Mix(double a, double b, double t) => a + (b - a) * t;
 
-        static double Gradient(int hash, double x, double y)
-        {
-            double angle = (hash & 15) * Math.PI / 8;
-            return Math.Cos(angle) * x + Math.Sin(angle) * y;
-        }
+        static readonly double[] gradientX = Enumerable.Range(0, 16).Select(i => Math.Cos(i * Math.PI / 8)).ToArray();
+        static readonly double[] gradientY = Enumerable.Range(0, 16).Select(i => Math.Sin(i * Math.PI / 8)).ToArray();
+
+        static double Gradient(int hash, double x, double y) => gradientX[hash & 15] * x + gradientY[hash & 15] * y;
     }
 
     public static class Random

@@ -73,6 +73,7 @@ public class RoundTests : Play
         GameObject little = lanes.GetComponent<LaneObjectsScript>().spawnableObjectsSingleLane[0];
         GameObject[] blockers = lanes.arrLaneMegaXPos.Select(x => Object.Instantiate(little, new Vector3(x, lanes.worldTopModTwoLanes, 0), Quaternion.identity)).ToArray();
         GameObject mega = WaitFor(g => g.name == "mega(Clone)");
+        OnlySpawn("nothing");
         int pair = System.Array.FindIndex(lanes.arrLaneMegaXPos, x => Mathf.Abs(x - mega.transform.position.x) < 1e-3f);
         Assert.InRange(pair, 0, 2);
         Do("wait 0.05");
