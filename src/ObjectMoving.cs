@@ -160,7 +160,7 @@ public class ObjectMoving : MonoBehaviour
 		if (stayRed)
 		{
 			thisObject.GetComponent<SphereCollider>().enabled = false;
-			StartCoroutine(FindObjectOfType<MainAudio>().DestroyShip());
+			lanes.mainAudio.StartCoroutine(lanes.mainAudio.DestroyShip());
 		}
 		yield return new WaitForSeconds(0.1f);
 		if (stayRed)

@@ -127,12 +127,12 @@ namespace UnityEngine.Purchasing
             listener.OnInitialized(store, store);
         }
 
+        /// <summary>A fresh device: no approval, no receipts in any store made so far.</summary>
         internal static void Reset()
         {
             approve = false;
             foreach (Store store in stores)
                 foreach (Product p in store.products.all) p.hasReceipt = false;
-            stores.Clear();
         }
 
         sealed class Store : IStoreController, IExtensionProvider, IAppleExtensions
