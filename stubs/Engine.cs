@@ -17,9 +17,6 @@ namespace UnityEngine
         static readonly HashSet<Component> awoken = new HashSet<Component>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
-        /// <summary>Exceptions thrown by the game's callbacks, one line each, as they were logged.</summary>
-        internal static readonly List<string> errors = new List<string>();
-
         /// <summary>Runs one frame of the given length in seconds.</summary>
         public static void Step(float seconds)
         {
@@ -67,7 +64,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             routines.Clear();
             awoken.Clear();
-            errors.Clear();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Forget();
@@ -138,9 +134,7 @@ namespace UnityEngine
         static void LogException(string where, Exception e)
         {
             MethodBase at = new StackTrace(e).GetFrame(0)?.GetMethod();
-            string line = "Exception in " + where + ": " + e.GetType().Name + ": " + e.Message + (at == null ? "" : " (at " + at.DeclaringType?.Name + "." + at.Name + ")");
-            errors.Add(line);
-            Debug.LogError(line);
+            Debug.LogError("Exception in " + where + ": " + e.GetType().Name + ": " + e.Message + (at == null ? "" : " (at " + at.DeclaringType?.Name + "." + at.Name + ")"));
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator body)
@@ -183,7 +177,8 @@ namespace UnityEngine
                 if (match(co)) co.done = true;
         }
 
-        internal static void StopRoutinesUnder(GameObject go) =>
+        /// <summary>Stops the coroutines of behaviours whose object is no longer active in the hierarchy.</summary>
+        internal static void StopInactiveRoutines() =>
             StopRoutines(co => co.owner.destroyed || !co.owner.gameObjectRaw.activeInHierarchy);
 
         static void DestroyQueued()

@@ -2,7 +2,7 @@
 // meshes and renderers. Nothing is drawn.
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point, Bilinear }
 
     public class Texture : Object
     {

@@ -123,7 +123,7 @@ namespace UnityEngine
             bool wasActive = activeInHierarchy;
             active = value;
             if (value) Engine.Awaken(this);
-            else if (wasActive) Engine.StopRoutinesUnder(this);
+            else if (wasActive) Engine.StopInactiveRoutines();
         }
 
         internal void SetActiveRaw(bool value) => active = value;

@@ -42,7 +42,7 @@ namespace UnityEngine
             newParent?.children.Add(this);
             position = world;
             if (gameObjectRaw.activeInHierarchy) Engine.Awaken(gameObjectRaw);
-            else if (wasActive) Engine.StopRoutinesUnder(gameObjectRaw);
+            else if (wasActive) Engine.StopInactiveRoutines();
         }
 
         public int childCount => children.Count;
