@@ -97,7 +97,9 @@ public class ServiceTests : Play
                 using TcpClient client = await server.AcceptTcpClientAsync();
                 NetworkStream stream = client.GetStream();
                 byte[] buffer = new byte[4096];
-                await stream.ReadAsync(buffer);
+                string request = "";
+                for (int n = 1; n > 0 && !request.Contains("\r\n\r\n"); request += Encoding.ASCII.GetString(buffer, 0, n))
+                    n = await stream.ReadAsync(buffer);
                 lock (requests) requests.Add(Time.time);
                 string status = requests.Count <= 2 ? "503 Service Unavailable" : "200 OK";
                 await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
