@@ -125,6 +125,14 @@ public sealed class Host
     static UIObject ActiveButton(string function) =>
         Active<UIObject>().FirstOrDefault(b => b.fcn.ToString() == function && b.GetComponent<Collider>().enabled);
 
+    /// <summary>The objects in play: the children of the lanes' holders and of the tutorial's parent.</summary>
+    public static GameObject[] InPlay()
+    {
+        Lanes lanes = UnityEngine.Object.FindObjectOfType<Lanes>();
+        GameObject[] holders = { lanes.holder, lanes.GetComponent<LaneObjectsScript>().alienHolder, lanes.parent };
+        return holders.Where(h => h != null).SelectMany(h => h.transform.children).Select(t => t.gameObject).ToArray();
+    }
+
     /// <summary>Prints what is on screen, one line each.</summary>
     public void PrintScreen()
     {
@@ -144,16 +152,11 @@ public sealed class Host
             Vector3 p = Camera.main.WorldToScreenPoint(button.transform.position);
             output.WriteLine("button " + button.fcn + " at (" + Math.Round(p.x) + ", " + Math.Round(p.y) + ")");
         }
-        Lanes lanes = UnityEngine.Object.FindObjectOfType<Lanes>();
-        GameObject[] holders = { lanes.holder, lanes.GetComponent<LaneObjectsScript>().alienHolder, lanes.parent };
-        foreach (GameObject holder in holders.Where(h => h != null))
+        foreach (GameObject thing in InPlay())
         {
-            foreach (Transform child in holder.transform.children)
-            {
-                string name = child.GetComponent<Bullet>() != null ? "cannonball" : child.name;
-                Vector3 p = child.position;
-                output.WriteLine(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0.00}, {2:0.00})", name, p.x, p.y));
-            }
+            string name = thing.GetComponent<Bullet>() != null ? "cannonball" : thing.name;
+            Vector3 p = thing.transform.position;
+            output.WriteLine(string.Format(CultureInfo.InvariantCulture, "object {0} at ({1:0.00}, {2:0.00})", name, p.x, p.y));
         }
         foreach (AudioSource source in Active<AudioSource>().Where(s => s.isPlaying))
             output.WriteLine(string.Format(CultureInfo.InvariantCulture, "sound {0} volume {1:0.00}", source.clip.name, source.volume));

@@ -64,13 +64,7 @@ public abstract class Play : IDisposable
         spawner.spawnTimeRangeTwo = new[] { 1f, 2f };
     }
 
-    /// <summary>The objects in play: under the lanes' holders.</summary>
-    protected static GameObject[] InPlay()
-    {
-        Lanes lanes = Find<Lanes>();
-        GameObject[] holders = { lanes.holder, lanes.GetComponent<LaneObjectsScript>().alienHolder, lanes.parent };
-        return holders.Where(h => h != null).SelectMany(h => h.transform.children).Select(t => t.gameObject).ToArray();
-    }
+    protected static GameObject[] InPlay() => Host.InPlay();
 
     /// <summary>Runs frames until an object in play matches, for at most the given seconds.</summary>
     protected static GameObject WaitFor(Func<GameObject, bool> match, float seconds = 30)
