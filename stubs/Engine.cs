@@ -102,11 +102,15 @@ namespace UnityEngine
             AwakenTree(go);
         }
 
+        internal static void AwakenOne(Component c)
+        {
+            if (awoken.Add(c)) Call(c, "Awake");
+        }
+
         static void AwakenTree(GameObject go)
         {
             if (!go.activeSelf) return;
-            foreach (Component c in go.components.ToArray())
-                if (awoken.Add(c)) Call(c, "Awake");
+            foreach (Component c in go.components.ToArray()) AwakenOne(c);
             foreach (Transform child in go.transformRaw.children.ToArray()) AwakenTree(child.gameObjectRaw);
         }
 

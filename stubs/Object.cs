@@ -139,7 +139,7 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(this, c);
-            if (activeInHierarchy) Engine.Awaken(this);
+            if (activeInHierarchy) Engine.AwakenOne(c);
             return c;
         }
 
