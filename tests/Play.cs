@@ -51,7 +51,7 @@ public abstract class Play : IDisposable
         Do("wait 4", "button TutorialMM", "button PlayStraightToGame");
     }
 
-    /// <summary>Makes the lanes' spawner pick only the named single-lane prefab (or, for "mega", only mega ships).</summary>
+    /// <summary>Makes the lanes' spawner pick only the named single-lane prefab (or, for "mega", only mega ships), none of them an EMP ship.</summary>
     protected static void OnlySpawn(string prefab)
     {
         LaneObjectsScript spawner = Find<LaneObjectsScript>();
@@ -62,6 +62,7 @@ public abstract class Play : IDisposable
         spawner.spawnWeightTwo = new[] { prefab == "mega" ? 1f : 0f };
         spawner.nothingWeightTwo = prefab == "mega" ? 0 : 1;
         spawner.spawnTimeRangeTwo = new[] { 1f, 2f };
+        spawner.empStart = spawner.empEnd = spawner.empChance = 0;
     }
 
     protected static GameObject[] InPlay() => Host.InPlay();

@@ -168,6 +168,7 @@ public class RoundTests : Play
         Assert.Equal(points + 1, Data.points);
 
         OnlySpawn("little");
+        spawner.empStart = spawner.empEnd = 1;
         ShootLowest("little(Clone)");
         Until(() => Shown("EndGameUI"), 2);
         Assert.Contains("text Blackout", Do("screen"));
