@@ -377,6 +377,8 @@ public static class Scene
         generator.atmosphereColors = new[] { new Color(0.4f, 0.7f, 1f), new Color(1f, 0.7f, 0.4f), new Color(0.8f, 0.9f, 1f) };
         generator.available = new[] { true, false, false };
         generator.index = 0;
+        // Set in the scene, so the first frame paints the chosen planet and names its sector.
+        generator.newPlanet = true;
         generator.tex2D = new Texture2D(100, 100);
         generator.tex2D2 = new Texture2D(100, 100);
         generator.atmosphere = atmosphere;

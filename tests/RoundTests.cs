@@ -28,6 +28,8 @@ public class RoundTests : Play
             Assert.Equal("beam(Clone)", lanes.beamObject.name);
             Assert.Contains("text StartText", Do("wait 0.1", "screen"));
             Assert.Equal(-5, Named("Planet").transform.position.y, 3);
+            Assert.EndsWith("\n\nGrassland\nWorld", Named("SectorText").GetComponent<Text>().text);
+            Assert.NotEqual(Color.clear, Find<GeneratePlanet>().tex2D.GetPixel(50, 50));
             Do("wait 1");
             Assert.Equal(Color.clear, Named("StartText").GetComponent<Text>().color);
             Assert.Equal(0, Named("IntroTheme").GetComponent<AudioSource>().volume);
