@@ -80,6 +80,7 @@ public class Adverts : MonoBehaviour
             // for a skipped or failed ad. No result callback will run in this case.
             if (shown == false)
             {
+                Time.timeScale = 1;
                 StartCoroutine(uifcns.ContinueOnRewardAdComplete(true));
                 Debug.Log("Failed Video");
             }
@@ -93,7 +94,7 @@ public class Adverts : MonoBehaviour
 
     /// <summary>
     /// Same attempt loop as the continue ad, but for the plain video placement. A failure is only
-    /// logged, and timeScale is left at zero.
+    /// logged, and time runs again.
     /// </summary>
     IEnumerator QueryPopUpAd()
     {
@@ -128,6 +129,7 @@ public class Adverts : MonoBehaviour
 
             if (shown == false)
             {
+                Time.timeScale = 1;
                 Debug.Log("Failed Popup");
                 shown = true;
             }
@@ -188,6 +190,7 @@ public class Adverts : MonoBehaviour
 
             if (shown == false)
             {
+                Time.timeScale = 1;
                 StartCoroutine(uifcns.ContinueOnRewardAdComplete(true));
                 Debug.Log("Failed Video");
             }

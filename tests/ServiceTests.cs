@@ -34,6 +34,16 @@ public class ServiceTests : Play
         Until(() => Shown("continueUI"));
         Do("ad failed", "button Continue");
         Assert.True(Shown("EndGameUI") && !Shown("continueUI") && !Shown("ReadyUI"));
+
+        // With the ad service not ready, the continue falls back to the end screen after its
+        // attempts, and time runs again.
+        Do("button MainMenuEGUI", "button PlayStraightToGame");
+        Data.points = 30;
+        Until(() => Shown("continueUI"));
+        Advertisement.Reset();
+        Do("button Continue", "wait 25");
+        Assert.True(Shown("EndGameUI") && !Shown("continueUI"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
