@@ -160,8 +160,8 @@ public class ScreenProportions : MonoBehaviour
             fontMult = screenLength / fontDivider;
         }
 
-        lengthScreen = tempHeight / tempLength * 480 * mult;
-        heightScreen = tempLength / tempHeight * 854 * mult;
+        lengthScreen = tempHeight / tempLength * 4.8f * mult;
+        heightScreen = tempLength / tempHeight * 8.54f * mult;
     }
 
     public void Update()

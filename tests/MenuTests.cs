@@ -66,6 +66,7 @@ public class MenuTests : Play
     {
         Start("tutorial=1");
         Assert.True(Named("Loading").activeSelf);
+        Assert.Equal(40, Named("TitleText").GetComponent<Text>().fontSize);
         string screen = Do("wait 4", "button TutorialMM", "screen");
         Assert.False(Named("Loading").activeSelf);
         // PlayMM is placed at 50% across and 60% up a 480 x 854 screen.
