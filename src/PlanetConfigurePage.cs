@@ -14,6 +14,7 @@ public class PlanetConfigurePage : MonoBehaviour
     {
         lower = 0;
         upper = pages.Length - 1;
+        index = lower;
     }
 
     public void ClickLeft()

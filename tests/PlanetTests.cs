@@ -104,11 +104,14 @@ public class PlanetTests : Play
         screen = Do("click Toggle Desert", "screen");
         Assert.Equal(new[] { false, true, false }, painter.available);
         Assert.Contains("toggle Toggle Desert on", screen);
+        Do("button RightPage");
 
         Restart();
         Do("wait 4", "button TutorialMM", "button PlanetariumMM", "button EnterConfigPlanets", "wait 0.1");
         screen = Do("screen");
         Assert.Contains("toggle Toggle Desert on", screen);
         Assert.DoesNotContain("control Desert", screen);
+        Assert.DoesNotContain("button LeftPage", screen);
+        Assert.DoesNotContain("Toggle Desert", Do("button RightPage", "wait 0.1", "screen"));
     }
 }
