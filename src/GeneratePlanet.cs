@@ -79,9 +79,8 @@ public class GeneratePlanet : MonoBehaviour
         atmosphere.color = atmosphereColors[indexx];
         perlinTemp = planet.perlin;
 
-        // Reseeds from the clock so the noise offsets differ per run; both factors can be zero,
-        // giving seed 0.
-        Random.InitState(System.DateTime.Now.TimeOfDay.Milliseconds * System.DateTime.Now.TimeOfDay.Seconds);
+        // Reseeds from the clock so the noise offsets differ per run.
+        Random.InitState((System.DateTime.Now.TimeOfDay.Milliseconds + 1) * (System.DateTime.Now.TimeOfDay.Seconds + 1));
         for (int a = 0; a < perlinTemp.Length; a++)
         {
             // Large random offsets sample a fresh part of the noise field for each layer.
@@ -255,9 +254,8 @@ public class GeneratePlanet : MonoBehaviour
         returnColor.g *= (perlinHeight/perlinDivide);
         returnColor.b *= (perlinHeight/perlinDivide);
 
-        // Below the lower edge of the gap, shades color4 to color3; the low edge uses value, not
-        // valueUse.
-        if (returnColor.r < planet.value - planet.gap * 0.5f)
+        // Below the lower edge of the gap, shades color4 to color3.
+        if (returnColor.r < planet.valueUse - planet.gap * 0.5f)
         {
             returnColor = Color.Lerp(planet.color4, planet.color3, returnColor.r/planet.value);
         }
@@ -268,9 +266,8 @@ public class GeneratePlanet : MonoBehaviour
         }
         else
         {
-            // Inside the gap, shades color3 to color2; the offset from valueUse can be negative
-            // here, which Lerp clamps to 0.
-            returnColor = Color.Lerp(planet.color3, planet.color2, (returnColor.r - planet.valueUse)/planet.gap);
+            // Inside the gap, shades color3 to color2 from its lower edge to its upper one.
+            returnColor = Color.Lerp(planet.color3, planet.color2, (returnColor.r - planet.valueUse + planet.gap * 0.5f)/planet.gap);
         }
         return returnColor;
     }

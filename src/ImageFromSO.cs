@@ -59,9 +59,9 @@ public class ImageFromSO : MonoBehaviour
 
         perlinTemp = planet.perlin;
         // The static counter makes the seed differ between instances started in the same
-        // millisecond; if either clock factor is zero the seed is zero for every instance.
+        // millisecond.
         increment++;
-        Random.InitState(increment * System.DateTime.Now.TimeOfDay.Milliseconds * System.DateTime.Now.TimeOfDay.Seconds);
+        Random.InitState(increment * (System.DateTime.Now.TimeOfDay.Milliseconds + 1) * (System.DateTime.Now.TimeOfDay.Seconds + 1));
 
         for (int i = 0; i < perlinTemp.Length; i++)
         {
@@ -101,9 +101,8 @@ public class ImageFromSO : MonoBehaviour
 
         tex2D.Apply();
         image = gameObject.GetComponent<Image>();
-        // The sprite rectangle is fixed at 100x100 pixels, so the texture must be at least that
-        // large or Sprite.Create fails.
-        image.sprite = Sprite.Create(tex2D, Rect.MinMaxRect(0,0,100,100),Vector2.zero);
+        // The sprite rectangle covers the whole texture.
+        image.sprite = Sprite.Create(tex2D, Rect.MinMaxRect(0,0,tex2D.width,tex2D.height),Vector2.zero);
 
 
         tex2DClouds = new Texture2D(genPlanet.cloudVisual.xy[0], genPlanet.cloudVisual.xy[1]);
@@ -131,7 +130,7 @@ public class ImageFromSO : MonoBehaviour
         }
         tex2DClouds.Apply();
         clouds = transform.Find("clouds").GetComponent<Image>();
-        clouds.sprite = Sprite.Create(tex2DClouds, Rect.MinMaxRect(0, 0, 100, 100), Vector2.zero);
+        clouds.sprite = Sprite.Create(tex2DClouds, Rect.MinMaxRect(0, 0, tex2DClouds.width, tex2DClouds.height), Vector2.zero);
     }
 
     // Update is called once per frame
@@ -170,8 +169,9 @@ public class ImageFromSO : MonoBehaviour
             }
         }
         tex2DClouds.Apply();
-        // A new Sprite is created every frame over the same texture.
-        clouds.sprite = Sprite.Create(tex2DClouds, Rect.MinMaxRect(0, 0, 100, 100), Vector2.zero);
+        // A new Sprite is created every frame over the same texture, and the last one destroyed.
+        Destroy(clouds.sprite);
+        clouds.sprite = Sprite.Create(tex2DClouds, Rect.MinMaxRect(0, 0, tex2DClouds.width, tex2DClouds.height), Vector2.zero);
     }
 
     float perlinHeight;
@@ -198,9 +198,8 @@ public class ImageFromSO : MonoBehaviour
         returnColor.g *= perlinHeight / perlinDivide;
         returnColor.b *= perlinHeight / perlinDivide;
 
-        // The low band is tested against value, while the other bands use valueUse, so the band
-        // edges come from two different thresholds.
-        if (returnColor.r < (planet.value - planet.gap * .5f))
+        // All band edges lie around valueUse.
+        if (returnColor.r < (planet.valueUse - planet.gap * .5f))
         {
             returnColor = Color.Lerp( planet.color4, planet.color3, returnColor.r / (planet.value));
         }
@@ -212,7 +211,7 @@ public class ImageFromSO : MonoBehaviour
         }
         else 
         {
-            returnColor = Color.Lerp(planet.color3, planet.color2, (returnColor.r - planet.valueUse) / planet.gap);
+            returnColor = Color.Lerp(planet.color3, planet.color2, (returnColor.r - planet.valueUse + planet.gap * .5f) / planet.gap);
         }
 
         return returnColor;

@@ -17,7 +17,7 @@ public class PlanetFromSO : MonoBehaviour
         planet.valueUse = UnityEngine.Random.Range(planet.value - planet.valueRange, planet.value + planet.valueRange);
         perlinTemp = planet.perlin;
         increment++;
-        UnityEngine.Random.InitState(increment * DateTime.Now.TimeOfDay.Milliseconds * DateTime.Now.TimeOfDay.Seconds);
+        UnityEngine.Random.InitState(increment * (DateTime.Now.TimeOfDay.Milliseconds + 1) * (DateTime.Now.TimeOfDay.Seconds + 1));
         for (int i = 0; i < perlinTemp.Length; i++)
         {
             perlinTemp[i].offset = UnityEngine.Random.Range(100f, 100000f);
@@ -46,7 +46,7 @@ public class PlanetFromSO : MonoBehaviour
         }
 
         tex2D.Apply();
-        GetComponent<SpriteRenderer>().sprite = Sprite.Create(tex2D, Rect.MinMaxRect(0, 0, 100, 100), Vector2.zero);
+        GetComponent<SpriteRenderer>().sprite = Sprite.Create(tex2D, Rect.MinMaxRect(0, 0, tex2D.width, tex2D.height), Vector2.zero);
     }
 
     private Color GetColor(float x, float y)
@@ -65,7 +65,7 @@ public class PlanetFromSO : MonoBehaviour
         returnColor.r *= perlinHeight / perlinDivide;
         returnColor.g *= perlinHeight / perlinDivide;
         returnColor.b *= perlinHeight / perlinDivide;
-        if (returnColor.r < planet.value - planet.gap * .5f)
+        if (returnColor.r < planet.valueUse - planet.gap * .5f)
         {
             returnColor = Color.Lerp(planet.color4, planet.color3, returnColor.r / (planet.value));
         }
@@ -77,7 +77,7 @@ public class PlanetFromSO : MonoBehaviour
         else
         {
             returnColor = Color.Lerp(planet.color3, planet.color2,
-                (returnColor.r - planet.valueUse) / planet.gap);
+                (returnColor.r - planet.valueUse + planet.gap * .5f) / planet.gap);
         }
 
         returnColor.a = 1;

@@ -20,13 +20,36 @@ public class PlanetTests : Play
         return false;
     }
 
+    /// <summary>The planet's noise height at (x, y): its layers averaged by amplitude.</summary>
+    static float Height(ScriptablePlanet p, int x, int y)
+    {
+        float height = 0, divide = 0;
+        foreach (ScriptablePlanet.Perlin layer in p.perlin)
+        {
+            height += layer.amplitude * Mathf.PerlinNoise(layer.offset + x / layer.zoom, layer.offset + y / layer.zoom);
+            divide += layer.amplitude;
+        }
+        return height / divide;
+    }
+
     static void AssertDisc(Texture2D tex, ScriptablePlanet planet)
     {
+        int size = tex.width, inGap = 0;
         Assert.Equal(Color.clear, tex.GetPixel(0, 0));
-        Assert.Equal(Color.clear, tex.GetPixel(99, 99));
-        for (int x = 20; x < 80; x += 7)
-            for (int y = 20; y < 80; y += 7)
+        Assert.Equal(Color.clear, tex.GetPixel(size - 1, size - 1));
+        for (int x = size / 5; x < size * 4 / 5; x += 7)
+            for (int y = size / 5; y < size * 4 / 5; y += 7)
                 Assert.True(InBands(tex.GetPixel(x, y), planet), planet.name + " " + tex.GetPixel(x, y));
+        // Heights within the gap around valueUse run the whole way from color3 to color2.
+        for (int x = 0; x < size; x++)
+            for (int y = 0; y < size; y++)
+            {
+                float h = Height(planet, x, y);
+                if (new Vector2(x - size / 2, y - size / 2).magnitude >= size / 2 || h < planet.valueUse - planet.gap * .5f || h >= planet.valueUse + planet.gap * .5f) continue;
+                inGap++;
+                Assert.Equal(Color.Lerp(planet.color3, planet.color2, (h - planet.valueUse + planet.gap * .5f) / planet.gap), tex.GetPixel(x, y));
+            }
+        Assert.True(inGap > 0);
     }
 
     [Fact]
@@ -60,13 +83,19 @@ public class PlanetTests : Play
         Assert.Equal(Color.clear, atmosphere.color);
         Do("button PlanetariumMM", "wait 0.1");
         AssertDisc(Named("PlanetariumPlanet").GetComponent<Image>().sprite.texture, planet);
+        Image cloudImage = Named("PlanetariumPlanet").transform.Find("clouds").GetComponent<Image>();
+        Sprite earlier = cloudImage.sprite;
+        Do("wait 0.1");
+        Assert.True(earlier == null && cloudImage.sprite != null);
         Do("click LeftPlanet", "wait 0.1");
         Assert.Equal("Ice", painter.planet.name);
         AssertDisc(painter.tex2D, painter.planet);
+        ScriptablePlanet desert = painter.planets.Single(p => p.name == "Desert");
+        desert.xy = new[] { 64, 64 };
         Do("button EnterConfigPlanets", "wait 0.1");
-        Texture2D icon = Named("Icon Desert").GetComponent<SpriteRenderer>().sprite.texture;
-        Assert.Equal(Color.clear, icon.GetPixel(0, 0));
-        Assert.Equal(1, icon.GetPixel(50, 50).a);
+        Sprite icon = Named("Icon Desert").GetComponent<SpriteRenderer>().sprite;
+        Assert.Equal(64, icon.rect.width);
+        AssertDisc(icon.texture, desert);
         Do("button LeaveConfigPlanets", "button BackPLT", "button PlayStraightToGame", "wait 0.1");
         Assert.EndsWith("\n\nIce\nWorld", Named("SectorText").GetComponent<Text>().text);
     }
