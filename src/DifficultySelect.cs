@@ -40,7 +40,7 @@ public class DifficultySelect : MonoBehaviour
     void Update()
     {
         // Bars are 4.5249996 units apart starting at -6.79, so difficulty 2 sits at 2.26.
-        obj.transform.localPosition = Vector3.up * obj.transform.position.y + Vector3.right * (-6.79f + 4.5249996f * difficulty);
+        obj.transform.localPosition = Vector3.up * obj.transform.localPosition.y + Vector3.forward * obj.transform.localPosition.z + Vector3.right * (-6.79f + 4.5249996f * difficulty);
 
         // Needs config.tex to hold at least difficulty + 1 pixels, so barColors needs four entries
         // for the full range.

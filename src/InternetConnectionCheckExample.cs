@@ -32,6 +32,7 @@ public class InternetConnectionCheckExample : MonoBehaviour
                 unityAdsInitialized = true;
                 break;
             }
+            www.Dispose();
 
             // Waits only what is left of the two seconds, so slow failures retry at once.
             float t2 = Time.fixedTime - t1;

@@ -213,7 +213,7 @@ public class ObjectMoving : MonoBehaviour
 		transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.red;
 			if (transform.name == lanes.middleName)
 			{transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.red;}
-			StartCoroutine(BeamAudio());
+			lanes.mainAudio.StartCoroutine(BeamAudio());
 		}catch{}
 		
 		yield return new WaitForSeconds(0.1f);

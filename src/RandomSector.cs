@@ -10,9 +10,8 @@ public class RandomSector : MonoBehaviour
 	string alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 	public void NewSector()
 	{
-		// Only the first 17 of the 20 names can be picked, because the upper bound of Random.Range
-		// for ints is exclusive.
-		int a = Random.Range(0,17);
+		// Any of the 20 names; the upper bound of Random.Range for ints is exclusive.
+		int a = Random.Range(0,20);
 		int b = Random.Range(0,numbers.Length);
 		int e = Random.Range(0,numbers.Length);
 		int g = Random.Range(0,numbers.Length);

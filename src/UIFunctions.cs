@@ -541,14 +541,13 @@ public class UIFunctions : MonoBehaviour
 
     /// <summary>
     /// Fades the text in over the first 10% of the timer and out over the last 20%; with textTime 1
-    /// the fade-in takes about 0.1 s. The loop never ends, because the timer stops growing at 1
-    /// while the condition waits for 1.2.
+    /// the fade-in takes about 0.1 s. The loop ends with the text clear once the timer reaches 1.
     /// </summary>
     IEnumerator RunText(GameObject thisObject)
     {
         float timer = 0;
         Text text = thisObject.GetComponent<Text>();
-        while (timer <= 1.2f)
+        while (timer < 1f)
         {
             if (timer < 1f)
             {

@@ -66,14 +66,15 @@ namespace UnityEngine
         public void SetTrigger(int id) => triggers.Add(id);
     }
 
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         volatile bool done;
         string failure;
+        readonly HttpClient client;
 
         public WWW(string url)
         {
-            HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+            client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
             client.GetAsync(url).ContinueWith(task =>
             {
                 if (task.IsCompletedSuccessfully)
@@ -90,5 +91,8 @@ namespace UnityEngine
         public bool isDone => done;
 
         public string error => failure;
+
+        /// <summary>Releases the request's connection, cancelling it if it still runs.</summary>
+        public void Dispose() => client.Dispose();
     }
 }
