@@ -44,8 +44,9 @@ public class PlanetTests : Play
         for (int x = 0; x < size; x++)
             for (int y = 0; y < size; y++)
             {
+                if (new Vector2(x - size / 2, y - size / 2).magnitude >= size / 2) continue;
                 float h = Height(planet, x, y);
-                if (new Vector2(x - size / 2, y - size / 2).magnitude >= size / 2 || h < planet.valueUse - planet.gap * .5f || h >= planet.valueUse + planet.gap * .5f) continue;
+                if (h < planet.valueUse - planet.gap * .5f || h >= planet.valueUse + planet.gap * .5f) continue;
                 inGap++;
                 Assert.Equal(Color.Lerp(planet.color3, planet.color2, (h - planet.valueUse + planet.gap * .5f) / planet.gap), tex.GetPixel(x, y));
             }
