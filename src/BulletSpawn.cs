@@ -23,13 +23,13 @@ public class BulletSpawn : MonoBehaviour
 
     private Vector3 tempScale;
 
-    public void ResetIndex(int param_i)
+    public void ResetIndex(int lane)
     {
-        lanesFiring[param_i] = false;
+        lanesFiring[lane] = false;
     }
-    public void SetIndex(int param_i)
+    public void SetIndex(int lane)
     {
-        lanesFiring[param_i] = true;
+        lanesFiring[lane] = true;
     }
 
     public void LaunchBullet()

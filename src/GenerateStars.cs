@@ -72,25 +72,25 @@ public class GenerateStars : MonoBehaviour
         main = returnColor.r;
 
         // The curve reshapes noise height so only peaks become stars.
-        float fuck = stars.curve.Evaluate(main);
+        float curved = stars.curve.Evaluate(main);
 
         // Thresholds must rise four, three, two, one; values outside every band stay the grey
         // noise colour.
-        if(fuck > stars.four && fuck <= stars.three)
+        if(curved > stars.four && curved <= stars.three)
         {
-            returnColor = Color.Lerp(stars.color4, stars.color3, (-stars.four + fuck)/(stars.three - stars.four));
+            returnColor = Color.Lerp(stars.color4, stars.color3, (-stars.four + curved)/(stars.three - stars.four));
         }
-        else if(fuck > stars.three && fuck <= stars.two)
+        else if(curved > stars.three && curved <= stars.two)
         {
-            returnColor = Color.Lerp(stars.color3, stars.color2, (-stars.three + fuck)/(stars.two - stars.three));
+            returnColor = Color.Lerp(stars.color3, stars.color2, (-stars.three + curved)/(stars.two - stars.three));
         }
-        else if(fuck > stars.two && fuck <= stars.one)
+        else if(curved > stars.two && curved <= stars.one)
         {
-            returnColor = Color.Lerp(stars.color2, stars.color1, (-stars.two + fuck)/(stars.one - stars.two));
+            returnColor = Color.Lerp(stars.color2, stars.color1, (-stars.two + curved)/(stars.one - stars.two));
         }
 
         // The curved value also sets alpha, so low noise fades to clear.
-        returnColor = Color.Lerp(Color.clear, returnColor, fuck);
+        returnColor = Color.Lerp(Color.clear, returnColor, curved);
 
         return returnColor;
     }

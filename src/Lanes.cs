@@ -151,7 +151,7 @@ public class Lanes : MonoBehaviour
 	public UnityEngine.UI.Text introText, tutorialText;
 
 	int wave;
-	bool makeTru;
+	bool releasedOnce;
 
 	public bool runningTutorial = false;
 
@@ -173,7 +173,7 @@ public class Lanes : MonoBehaviour
         ready = false;
         Application.targetFrameRate = 120;
         holdOne = false;
-        makeTru = false;
+        releasedOnce = false;
     }
 	/// <summary>
 	/// Consumes one stored extra life and reports whether one was available.
@@ -389,10 +389,10 @@ public class Lanes : MonoBehaviour
         obj.transform.localScale = scrProp.GetScale(obj.transform.localScale);
         obj.AddComponent<ObjectMoving>();
         obj.transform.parent = parent.transform;
-        bool what = true;
+        bool shipAlive = true;
 		// The loop ends only when touching the ship's transform throws, which happens once the
 		// ship has been destroyed. Until then it keeps easing the ship toward its target height.
-		while (what) {
+		while (shipAlive) {
             try
             {
                 // Lerping by deltaTime*speed each frame covers a fraction of the remaining
@@ -403,7 +403,7 @@ public class Lanes : MonoBehaviour
             catch
             {
 
-                what = false;
+                shipAlive = false;
             }
             yield return null;
 		}
@@ -481,9 +481,9 @@ public class Lanes : MonoBehaviour
             }
             if (Input.GetMouseButtonUp(0))
             {
-                // makeTru becomes true only after the first mouse-up. This keeps the release that
-                // opened the game from also dismissing the tutorial start screen.
-                if (uifcns.GameUI.activeSelf && makeTru && tutorialStart.activeSelf)
+                // releasedOnce becomes true only after the first mouse-up. This keeps the release
+                // that opened the game from also dismissing the tutorial start screen.
+                if (uifcns.GameUI.activeSelf && releasedOnce && tutorialStart.activeSelf)
                 {
                     tutorialStart.SetActive(false);
                     tutorialText.gameObject.SetActive(true);
@@ -513,7 +513,7 @@ public class Lanes : MonoBehaviour
                     obj4.SetActive(true);
                     PlayerPrefs.SetInt(doneTutorial, 1);
                 }
-                makeTru = true;
+                releasedOnce = true;
             }
 
         }

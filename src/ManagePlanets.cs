@@ -61,51 +61,51 @@ public class ManagePlanets : MonoBehaviour
         if (PlayerPrefs.GetInt(sc.stringCoin) >= 100)
         {
             PlayerPrefs.SetInt(sc.stringCoin, PlayerPrefs.GetInt(sc.stringCoin) - 100);
-            int indexx = 0;
+            int index = 0;
             for (int a = 0; a < pl.planets.Length; a++)
             {
                 if(pl.planets[a].name == EventSystem.current.currentSelectedGameObject.name)
                 {
-                    // With no name match indexx stays 0 and the first planet is unlocked instead.
-                    indexx = a;
+                    // With no name match index stays 0 and the first planet is unlocked instead.
+                    index = a;
                     break;
                 }
             }
-            pl.available[indexx] = true;
-            PlayerPrefs.SetInt(pl.planets[indexx].name, 1);
-            activateButtons[indexx].SetActive(false);
-            activateToggles[indexx].SetActive(true);
+            pl.available[index] = true;
+            PlayerPrefs.SetInt(pl.planets[index].name, 1);
+            activateButtons[index].SetActive(false);
+            activateToggles[index].SetActive(true);
         }
     }
 
     public void Toggle()
     {
         bool on = EventSystem.current.currentSelectedGameObject.GetComponent<Toggle>().isOn;
-        int indexx = 0;
+        int index = 0;
 
         for (int a = 0; a < pl.planets.Length; a++)
         {
             // The toggle's parent's second child must carry the planet name.
             if (pl.planets[a].name == EventSystem.current.currentSelectedGameObject.transform.parent.GetChild(1).name)
             {
-                indexx = a;
+                index = a;
                 break;
             }
         }
 
         if(on)
         {
-            pl.available[indexx] = true;
+            pl.available[index] = true;
         }
         if(!on)
         {
-            pl.available[indexx] = false;
+            pl.available[index] = false;
             // At least one planet must stay enabled, so the last one turning off is switched back
             // on.
             if(!pl.available.Contains(true))
             {
                 EventSystem.current.currentSelectedGameObject.GetComponent<Toggle>().isOn = true;
-                pl.available[indexx] = true;
+                pl.available[index] = true;
             }
         }
     }

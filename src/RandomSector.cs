@@ -11,17 +11,17 @@ public class RandomSector : MonoBehaviour
 	public void NewSector()
 	{
 		// Any of the 20 names; the upper bound of Random.Range for ints is exclusive.
-		int a = Random.Range(0,20);
-		int b = Random.Range(0,numbers.Length);
-		int e = Random.Range(0,numbers.Length);
-		int g = Random.Range(0,numbers.Length);
-		int i = Random.Range(0,alphabet.Length);
+		int nameIndex = Random.Range(0,20);
+		int digit1 = Random.Range(0,numbers.Length);
+		int digit2 = Random.Range(0,numbers.Length);
+		int digit3 = Random.Range(0,numbers.Length);
+		int letter = Random.Range(0,alphabet.Length);
 		// Builds text such as "Sector\nSigma K-042\n\n<planet>\nWorld", and a GeneratePlanet must
 		// exist in the scene.
 		text.text = "Sector\n" + 
-			SectorPrimaryNames.Split(new char[1]{','})[a] + 
+			SectorPrimaryNames.Split(new char[1]{','})[nameIndex] + 
 			" " +
-			alphabet[i] + "-" + numbers[b] + numbers[e] + numbers[g] + "\n\n" +
+			alphabet[letter] + "-" + numbers[digit1] + numbers[digit2] + numbers[digit3] + "\n\n" +
 			FindObjectOfType<GeneratePlanet>().planet.name + "\nWorld";
 	}
 }

@@ -11,7 +11,7 @@ public class ScaleWithScreen : MonoBehaviour {
     public Anchor anchor;
     public float percentUpOfScreen;
 
-    private ScreenProportions temp;
+    private ScreenProportions scrprop;
 
     public float depthOffset;
     public bool anchorBool;
@@ -20,7 +20,7 @@ public class ScaleWithScreen : MonoBehaviour {
 
     void Start()
     {
-        temp = FindObjectOfType<ScreenProportions>();
+        scrprop = FindObjectOfType<ScreenProportions>();
     }
 
     // Update is called once per frame
@@ -32,38 +32,38 @@ public class ScaleWithScreen : MonoBehaviour {
             {
                 // Starts one worldUp below the middle, then percentUpOfScreen raises only the y
                 // coordinate by that fraction of worldUp.y.
-                pos = temp.worldMid - temp.worldUp + Vector3.forward * depthOffset;
-                pos.y += (temp.worldUp.y * percentUpOfScreen);
+                pos = scrprop.worldMid - scrprop.worldUp + Vector3.forward * depthOffset;
+                pos.y += (scrprop.worldUp.y * percentUpOfScreen);
                 transform.position = pos;
                
             }
             if (anchor == Anchor.Center)
             {
-                transform.position = temp.worldMid + Vector3.forward * depthOffset;
+                transform.position = scrprop.worldMid + Vector3.forward * depthOffset;
             }
         }
 
-        ResLength = temp.ResLengthScreen;
-        ResHeight = temp.ResHeightScreen;
+        ResLength = scrprop.ResLengthScreen;
+        ResHeight = scrprop.ResHeightScreen;
 
         if (UI)
         {
             // Z scale stays at 1 and X and Y get the same factor, so the object keeps its
             // proportions. A UI element always scales from screen width, whatever the orientation.
-            transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResWidth * temp.tempLength / ResLength; // value entered is always based of width of screen
+            transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResWidth * scrprop.tempLength / ResLength; // value entered is always based of width of screen
         }
 
         if (!UI)
         {
             // A square screen takes the height branch. The width branch below uses strict
             // greater-than, so exactly one of the two runs.
-            if (temp.heightScreen >= temp.lengthScreen)
+            if (scrprop.heightScreen >= scrprop.lengthScreen)
             {
-                transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResTall * temp.tempHeight / ResHeight;
+                transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResTall * scrprop.tempHeight / ResHeight;
             }
-            if (temp.lengthScreen > temp.heightScreen)
+            if (scrprop.lengthScreen > scrprop.heightScreen)
             {
-                transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResWidth * temp.tempLength / ResLength;
+                transform.localScale = Vector3.forward + (Vector3.up + Vector3.right) * ResWidth * scrprop.tempLength / ResLength;
             }
         }
 

@@ -25,8 +25,8 @@ public class ScoreTracker : MonoBehaviour {
 	public string stringHS = "High Score";
 	[HideInInspector]
 	public string stringCoin = "Coins";
-	string a = "High Score: ";
-	string b = "Score: ";
+	string highScoreLabel = "High Score: ";
+	string scoreLabel = "Score: ";
 	public float fadeTime = 2;
 	void Start () 
 	{
@@ -80,8 +80,8 @@ public class ScoreTracker : MonoBehaviour {
 
 		if (endUI.activeSelf)//Post points to the Game Over screen if it's active
 		{
-			HighScore.text = a + hsPP.ToString();
-			Score.text = b + gameData.points.ToString();
+			HighScore.text = highScoreLabel + hsPP.ToString();
+			Score.text = scoreLabel + gameData.points.ToString();
 		}
 	}
 }
