@@ -77,7 +77,7 @@ public class ImageFromSO : MonoBehaviour
         {
             for (int y = 0; y < planet.xy[1]; y++)
             {
-                vec1 = Vector2.right * (float)planet.xy[0] / 2 + Vector2.up * (float)planet.xy[1] / 2;
+                vec1 = Vector2.right * planet.xy[0] / 2 + Vector2.up * planet.xy[1] / 2;
                 // vec2 - vec1 reduces to the pixel's offset from the texture centre, using integer
                 // halves; on a 100-wide texture, pixel (0,50) lies 50 from centre.
                 vec2 = vec1 + Vector2.right * (x - planet.xy[0] / 2) + Vector2.up * (y - planet.xy[1] / 2);
@@ -111,7 +111,7 @@ public class ImageFromSO : MonoBehaviour
         {
             for (int y = 0; y < genPlanet.cloudVisual.xy[1]; y++)
             {
-                vec1 = Vector2.right * (float)genPlanet.cloudVisual.xy[0] / 2 + Vector2.up * (float)genPlanet.cloudVisual.xy[1] / 2;
+                vec1 = Vector2.right * genPlanet.cloudVisual.xy[0] / 2 + Vector2.up * genPlanet.cloudVisual.xy[1] / 2;
                 vec2 = vec1 + Vector2.right * (x - genPlanet.cloudVisual.xy[0] / 2) + Vector2.up * (y - genPlanet.cloudVisual.xy[1] / 2);
                 if ((vec2 - vec1).magnitude < genPlanet.cloudVisual.xy[0] / 2)
                 {
@@ -149,11 +149,11 @@ public class ImageFromSO : MonoBehaviour
 
         // Each frame the clouds are redrawn only in the middle half of the columns and the top 30%
         // of the rows, which limits per-frame SetPixel work.
-        for (int x = (int)((genPlanet.cloudVisual.xy[0] * 0.25f)); x < genPlanet.cloudVisual.xy[0] - (int)((genPlanet.cloudVisual.xy[0] * 0.25f)); x++)
+        for (int x = (int)(genPlanet.cloudVisual.xy[0] * 0.25f); x < genPlanet.cloudVisual.xy[0] - (int)(genPlanet.cloudVisual.xy[0] * 0.25f); x++)
         {
-            for (int y = (int)((genPlanet.cloudVisual.xy[1] * 0.7f)); y < genPlanet.cloudVisual.xy[1]; y++)
+            for (int y = (int)(genPlanet.cloudVisual.xy[1] * 0.7f); y < genPlanet.cloudVisual.xy[1]; y++)
             {
-                vec1 = Vector2.right * (float)genPlanet.cloudVisual.xy[0] / 2 + Vector2.up * (float)genPlanet.cloudVisual.xy[1] / 2;
+                vec1 = Vector2.right * genPlanet.cloudVisual.xy[0] / 2 + Vector2.up * genPlanet.cloudVisual.xy[1] / 2;
                 vec2 = vec1 + Vector2.right * (x - genPlanet.cloudVisual.xy[0] / 2) + Vector2.up * (y - genPlanet.cloudVisual.xy[1] / 2);
                 if ((vec2 - vec1).magnitude < genPlanet.cloudVisual.xy[0] / 2)
                 {

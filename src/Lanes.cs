@@ -166,9 +166,9 @@ public class Lanes : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        scoreTracker = (ScoreTracker)FindObjectOfType(typeof(ScoreTracker));
-        uifcns = (UIFunctions)UnityEngine.Object.FindObjectOfType(typeof(UIFunctions));
-        plan = (GeneratePlanet)UnityEngine.Object.FindObjectOfType(typeof(GeneratePlanet));
+        scoreTracker = FindObjectOfType<ScoreTracker>();
+        uifcns = FindObjectOfType<UIFunctions>();
+        plan = FindObjectOfType<GeneratePlanet>();
 		pwr = FindObjectOfType<PowerUpManager> ();
         ready = false;
         Application.targetFrameRate = 120;
@@ -305,8 +305,8 @@ public class Lanes : MonoBehaviour
         Vector3 cameraWorldPos = UnityEngine.Camera.main.WorldToScreenPoint(UnityEngine.Camera.main.gameObject.transform.position);
 
         // this is some local variables just to make calculations easier to read
-        Vector3 halfWidth = Vector3.right * (float)Screen.width * 0.5f;
-        Vector3 halfHeight = Vector3.up * (float)Screen.height * 0.5f;
+        Vector3 halfWidth = Vector3.right * Screen.width * 0.5f;
+        Vector3 halfHeight = Vector3.up * Screen.height * 0.5f;
         Vector3 topWorldPos = UnityEngine.Camera.main.ScreenToWorldPoint(cameraWorldPos + halfWidth + halfHeight);
         Vector3 topWorldPosMod = UnityEngine.Camera.main.ScreenToWorldPoint(cameraWorldPos + halfWidth + halfHeight + (halfHeight*screenPercentYOffset));
         Vector3 topWorldPosModTwoLanes = UnityEngine.Camera.main.ScreenToWorldPoint(cameraWorldPos + halfWidth + halfHeight + (halfHeight*screenPercentYOffsetTwoLanes));
@@ -427,7 +427,7 @@ public class Lanes : MonoBehaviour
                 {
                     if(pew==null)
                     {
-                        pew = GameObject.Find("pew(Clone)").GetComponent<AlienBulletSpawn>();
+                        pew = GameObject.Find(pewName).GetComponent<AlienBulletSpawn>();
                     }
                     if (pew != null)
                     {
@@ -599,7 +599,6 @@ public class Lanes : MonoBehaviour
                 break;
             }
         }
-        if (result!=-1) return result;
         return result;
     }
 

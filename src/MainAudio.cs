@@ -74,7 +74,7 @@ public class MainAudio : MonoBehaviour
             while(source.isPlaying)
             {
                 // Curve input is the playback fraction, 0 at start and 1 at the end.
-                source.volume = fireSource.volume * lanes.cannonCurve.Evaluate((float)(source.time/source.clip.length));
+                source.volume = fireSource.volume * lanes.cannonCurve.Evaluate(source.time/source.clip.length);
                 yield return null;
             }
             if(!source.isPlaying)

@@ -28,7 +28,7 @@ public class ManagePlanets : MonoBehaviour
         for (int a = 0; a < pl.planets.Length; a++)
         {
             // A planet is unlocked when its saved value under its asset name is nonzero.
-            bool avail = (PlayerPrefs.GetInt(pl.planets[a].name, 0) == 0) ? false : true;
+            bool avail = PlayerPrefs.GetInt(pl.planets[a].name, 0) != 0;
             pl.available[a] = avail;
 
             if(avail == true)

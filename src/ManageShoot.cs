@@ -59,7 +59,7 @@ public class ManageShoot : MonoBehaviour
         while(sourceCannon.isPlaying)
         {
             // Volume follows the cannon curve over the clip, peaking at 0.5.
-            sourceCannon.volume = 0.5f * lanes.cannonCurve.Evaluate((float)(sourceCannon.time/sourceCannon.clip.length));
+            sourceCannon.volume = 0.5f * lanes.cannonCurve.Evaluate(sourceCannon.time/sourceCannon.clip.length);
             yield return null;
         }
         yield return null;

@@ -136,9 +136,9 @@ public class ScreenProportions : MonoBehaviour
     private void Start()
     {
         UpdateScales();
-        screenMid = Vector3.right * (float) Screen.width * 0.5f + Vector3.up * (float) Screen.height * 0.5f;
-        screenUp = screenMid + Vector3.up * (float) Screen.height * 0.5f;
-        screenRight = screenMid + Vector3.right * (float) Screen.width * 0.5f;
+        screenMid = Vector3.right * Screen.width * 0.5f + Vector3.up * Screen.height * 0.5f;
+        screenUp = screenMid + Vector3.up * Screen.height * 0.5f;
+        screenRight = screenMid + Vector3.right * Screen.width * 0.5f;
 
         worldMid = Camera.main.ScreenToWorldPoint(screenMid);
         worldUp = Camera.main.ScreenToWorldPoint(screenUp);
@@ -166,9 +166,9 @@ public class ScreenProportions : MonoBehaviour
 
     public void Update()
     {
-        screenMid = Vector3.right * (float) Screen.width * 0.5f + Vector3.up * (float) Screen.height * 0.5f;
-        screenUp = screenMid + Vector3.up * (float) Screen.height * 0.5f;
-        screenRight = screenMid + Vector3.right * (float) Screen.width * 0.5f;
+        screenMid = Vector3.right * Screen.width * 0.5f + Vector3.up * Screen.height * 0.5f;
+        screenUp = screenMid + Vector3.up * Screen.height * 0.5f;
+        screenRight = screenMid + Vector3.right * Screen.width * 0.5f;
 
         worldMid = Camera.main.ScreenToWorldPoint(screenMid);
         worldUp = Camera.main.ScreenToWorldPoint(screenUp);
