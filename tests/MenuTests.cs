@@ -9,7 +9,7 @@ public class MenuTests : Play
         screen.Split('\n').Where(l => l.StartsWith("screen ")).Select(l => l.Substring(7).Trim()).ToArray();
 
     [Fact]
-    public void J1_TitleCoverFadesAndReadiesTheMenu()
+    public void TitleCoverFadesAndReadiesTheMenu()
     {
         Start();
         Image cover = Named("Cover").GetComponent<Image>();
@@ -28,7 +28,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J2_EachPressShowsTheNextScreen()
+    public void EachPressShowsTheNextScreen()
     {
         Start();
         Do("wait 4");
@@ -62,7 +62,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J21_LayoutFollowsTheScreen()
+    public void LayoutFollowsTheScreen()
     {
         Start("tutorial=1");
         Assert.True(Named("Loading").activeSelf);

@@ -54,7 +54,7 @@ public class PlanetTests : Play
     }
 
     [Fact]
-    public void J20_PlanetsArePaintedFromNoise()
+    public void PlanetsArePaintedFromNoise()
     {
         Start("tutorial=1");
         Do("wait 4", "button TutorialMM", "button PlayStraightToGame", "wait 0.1");
@@ -102,7 +102,7 @@ public class PlanetTests : Play
     }
 
     [Fact]
-    public void J19_PlanetsAreUnlockedChosenAndPaged()
+    public void PlanetsAreUnlockedChosenAndPaged()
     {
         Start("tutorial=1", "Coins=150");
         Do("wait 4", "button TutorialMM", "button PlanetariumMM", "button EnterConfigPlanets", "wait 0.1");

@@ -8,7 +8,7 @@ public class PowerUpTests : Play
     static string TextOf(string name) => Named(name).GetComponent<Text>().text;
 
     [Fact]
-    public void J15_TheShopSellsPowerUps()
+    public void TheShopSellsPowerUps()
     {
         Start("tutorial=1", "Coins=12");
         Do("wait 4", "button TutorialMM", "button PlanetariumMM", "button PowerUpScreenPLT", "wait 0.05");
@@ -43,7 +43,7 @@ public class PowerUpTests : Play
     }
 
     [Fact]
-    public void J16_BeamAndMegaCannonballsRunOutByThemselves()
+    public void BeamAndMegaCannonballsRunOutByThemselves()
     {
         StartRound("PowerUp_Beam=2", "PowerUp_Cannonballs=1");
         Lanes lanes = Find<Lanes>();
@@ -79,7 +79,7 @@ public class PowerUpTests : Play
     }
 
     [Fact]
-    public void J12_AnExtraLifeBuysAContinue()
+    public void AnExtraLifeBuysAContinue()
     {
         StartRound("PowerUp_ExtraLife=1");
         OnlySpawn("little");
@@ -103,7 +103,7 @@ public class PowerUpTests : Play
     }
 
     [Fact]
-    public void J17_DifficultyIsSavedShownAndStartsTheRamp()
+    public void DifficultyIsSavedShownAndStartsTheRamp()
     {
         Start("tutorial=1");
         Do("wait 4", "button TutorialMM", "button PlanetariumMM", "button EnterConfigDifficulty", "button Difficulty2");
@@ -124,7 +124,7 @@ public class PowerUpTests : Play
     }
 
     [Fact]
-    public void J18_SpeedAndEmpSliders()
+    public void SpeedAndEmpSliders()
     {
         Start("tutorial=1");
         Do("wait 4", "button TutorialMM", "button PlayMM", "button NextGD");

@@ -12,7 +12,7 @@ public class RoundTests : Play
     static Bullet[] Cannonballs() => InPlay().Select(g => g.GetComponent<Bullet>()).Where(b => b != null).ToArray();
 
     [Fact]
-    public void J3_BothWaysIntoARoundLayOutTheLanes()
+    public void BothWaysIntoARoundLayOutTheLanes()
     {
         Start("tutorial=1");
         Do("wait 4", "button TutorialMM", "button PlayMM", "button NextGD", "button NextGC", "button StartGame");
@@ -39,7 +39,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J5_ATapInALowerColumnFiresThatTurret()
+    public void ATapInALowerColumnFiresThatTurret()
     {
         StartRound();
         string screen = Do("wait 1", "tap 180 200", "screen");
@@ -58,7 +58,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J6_ShipsSpawnAtTheTopAndComeDown()
+    public void ShipsSpawnAtTheTopAndComeDown()
     {
         StartRound();
         OnlySpawn("little");
@@ -86,7 +86,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J7_HitsScoreDamageAndKill()
+    public void HitsScoreDamageAndKill()
     {
         StartRound();
         OnlySpawn("middle");
@@ -122,7 +122,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J8_StrongAndMegaShipsFireOncePerPoint()
+    public void StrongAndMegaShipsFireOncePerPoint()
     {
         StartRound();
         OnlySpawn("strong");
@@ -151,7 +151,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J9_TheBeamZapsBlueShipsAndShootingOneIsABlackout()
+    public void TheBeamZapsBlueShipsAndShootingOneIsABlackout()
     {
         StartRound();
         OnlySpawn("little");
@@ -177,7 +177,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J10_LosingOffersAContinueFromThirtyPoints()
+    public void LosingOffersAContinueFromThirtyPoints()
     {
         StartRound();
         OnlySpawn("little");
@@ -201,7 +201,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J13_PauseFocusAndLeavingARound()
+    public void PauseFocusAndLeavingARound()
     {
         StartRound();
         Do("wait 1", "button Pause");
@@ -241,7 +241,7 @@ public class RoundTests : Play
     }
 
     [Fact]
-    public void J14_ScoreAndTheSavedHighScore()
+    public void ScoreAndTheSavedHighScore()
     {
         StartRound();
         OnlySpawn("little");

@@ -13,7 +13,7 @@ using Xunit;
 public class ServiceTests : Play
 {
     [Fact]
-    public void J11_AFinishedRewardedAdBuysAContinue()
+    public void AFinishedRewardedAdBuysAContinue()
     {
         StartRound();
         OnlySpawn("little");
@@ -47,7 +47,7 @@ public class ServiceTests : Play
     }
 
     [Fact]
-    public void J22_AdsComeAfterTwoMinutesOfPlay()
+    public void AdsComeAfterTwoMinutesOfPlay()
     {
         StartRound();
         OnlySpawn("nothing");
@@ -137,7 +137,7 @@ public class ServiceTests : Play
     }
 
     [Fact]
-    public void J23_TheStoreAnswersUnpaidUnlessATestApproves()
+    public void TheStoreAnswersUnpaidUnlessATestApproves()
     {
         Start("tutorial=1", "Coins=5");
         Do("wait 4", "button TutorialMM", "button MarketMM", "click Buy100Coins", "click BuyNoAds", "click RestorePurchases");
@@ -166,7 +166,7 @@ public class ServiceTests : Play
     }
 
     [Fact]
-    public void J24_EachSoundPlaysAndIsRemoved()
+    public void EachSoundPlaysAndIsRemoved()
     {
         Start("tutorial=1");
         AudioSource theme = Named("IntroTheme").GetComponent<AudioSource>();

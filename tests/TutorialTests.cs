@@ -6,7 +6,7 @@ using Xunit;
 public class TutorialTests : Play
 {
     [Fact]
-    public void J4_TheFirstRoundIsTheTutorialUntilItIsDone()
+    public void TheFirstRoundIsTheTutorialUntilItIsDone()
     {
         Start();
         Do("wait 4", "button TutorialMM", "button PlayStraightToGame", "wait 0.5");
